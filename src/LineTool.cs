@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Serializable so Unity can save these fields and show them in the Inspector.
+/// </summary>
+[System.Serializable]
+public class LineTool
+{
+    public float width = 1;
+}
