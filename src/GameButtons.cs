@@ -44,6 +44,8 @@ public class GameButtons : MonoBehaviour {
 
 	int skipCount;
 
+	void Awake () { instance = this; }
+
 	// Use this for initialization
 	void Start () {
 
@@ -60,6 +62,8 @@ public class GameButtons : MonoBehaviour {
 			item.InitItems();
 		}
 
+		currentSelectedPaintColorPanel = PanelAlign.GetPanel ("ButtonColorPickerPanel");
+		currentSelectedSizePanel = PanelAlign.GetPanel ("Button_SizePanel");
 		GameObject.Find ("Button_Color_Red").GetComponent<ColorItem> ().Select (true, false);
 
 		particles = Resources.Load<GameObject> ("Prefabs/Ring");
@@ -850,7 +854,7 @@ public class GameButtons : MonoBehaviour {
 										Painter.instance.SetStampImage (hit.collider.GetComponent<PaintStampPanelItem> ().stampName);
 										PanelAlign.HideAllPanels ();
 									}
-								} else if (hit.collider.GetComponent<StickerItem> () && hit.collider.GetComponent<StickerItem> ().currentStickerState == StickerState.shop) {
+								} else if (hit.collider.GetComponent<StickerItem> () && hit.collider.GetComponent<StickerItem> ().currentStickerState == StickerItem.StickerState.onPanel) {
 									if (PanelAlign.GetPanel ("Sticker_Panel_Items_Colorful").currentPanelState != PanelAlign.PanelState.show || PanelAlign.GetPanel ("Sticker_Panel_Items_White").currentPanelState != PanelAlign.PanelState.show) {
 										hit.collider.GetComponent<StickerItem> ().SelectSticker ();
 										PanelAlign.HideAllPanels ();

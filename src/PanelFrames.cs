@@ -155,7 +155,7 @@ public class PanelFrames : MonoBehaviour
 			// scroll drags and select nothing.
 			if (Input.GetMouseButtonUp (0) && Vector2.Distance (startClickPos, (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition)) < 0.5f) {
 				Vector3 touchDownWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-				RaycastHit2D[] hits = Physics2D.RaycastAll (Input.mousePosition, Vector2.zero);
+				RaycastHit2D[] hits = Physics2D.RaycastAll (touchDownWorld, Vector2.zero);
 				if (hits != null) {
 					foreach (RaycastHit2D hit in hits) {
 						if (hit.collider && hit.collider.GetComponent<FrameItemParams> ()) {

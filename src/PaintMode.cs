@@ -1,0 +1,5 @@
+// Set per scene; Free by default
+public enum PaintMode {
+	Free,
+	Fun
+}
