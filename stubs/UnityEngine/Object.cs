@@ -110,7 +110,7 @@ namespace UnityEngine
 				bool builtIn = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(builtIn || f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 					object value;
 					if (TryCopy(f.GetValue(from), map, out value)) f.SetValue(to, value);
 				}
