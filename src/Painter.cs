@@ -227,7 +227,7 @@ public class Painter : MonoBehaviour {
 		for (int y = 0; y < h; y++) {
 			for (int x = 0; x < w; x++) {
 				Color s = src [(y * sh / h) * sw + x * sw / w];
-				Blend (x0 + x, y0 + y, new Color (s.r * tint.r, s.g * tint.g, s.b * tint.b, s.a * tint.a), 1f);
+				Blend (x0 + x, y0 + y, s * tint, 1f);
 			}
 		}
 	}
