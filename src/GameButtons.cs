@@ -44,7 +44,9 @@ public class GameButtons : MonoBehaviour {
 
 	int skipCount;
 
-	void Awake () { instance = this; }
+	void Awake () {
+		instance = this;
+	}
 
 	// Use this for initialization
 	void Start () {

@@ -264,26 +264,77 @@ public class Painter : MonoBehaviour {
 		return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
 	}
 
-	public void SetBrushSize (float size) { brushSize = size; }
+	public void SetBrushSize (float size) {
+		brushSize = size;
+	}
 
-	public void SetToolBrush () { tool = Tool.Brush; }
-	public void SetToolMultipencil () { tool = Tool.Multipencil; }
-	public void SetToolLine () { tool = Tool.Line; }
-	public void SetToolBucket () { tool = Tool.Bucket; }
-	public void SetToolEraser () { tool = Tool.Eraser; }
-	public void SetToolSpray () { tool = Tool.Spray; }
-	public void SetToolStamp () { tool = Tool.Stamp; }
-	public void SetToolBlot () { tool = Tool.Blot; }
-	public void SetToolPistol () { tool = Tool.Pistol; }
-	public void SetToolGun () { tool = Tool.Gun; }
-	public void SetToolMachineGun () { tool = Tool.MachineGun; }
-	public void SetToolMagicStick () { tool = Tool.MagicStick; }
-	public void SetToolToy () { tool = Tool.Toy; }
-	public void SetToolMedInstrument () { tool = Tool.MedInstrument; }
-	public void SetToolHalloweenItem () { tool = Tool.HalloweenItem; }
-	public void SetToolCandy () { tool = Tool.Candy; }
+	public void SetToolBrush () {
+		tool = Tool.Brush;
+	}
 
-	public void SetStampImage (string name) { stampName = name; }
+	public void SetToolMultipencil () {
+		tool = Tool.Multipencil;
+	}
+
+	public void SetToolLine () {
+		tool = Tool.Line;
+	}
+
+	public void SetToolBucket () {
+		tool = Tool.Bucket;
+	}
+
+	public void SetToolEraser () {
+		tool = Tool.Eraser;
+	}
+
+	public void SetToolSpray () {
+		tool = Tool.Spray;
+	}
+
+	public void SetToolStamp () {
+		tool = Tool.Stamp;
+	}
+
+	public void SetToolBlot () {
+		tool = Tool.Blot;
+	}
+
+	public void SetToolPistol () {
+		tool = Tool.Pistol;
+	}
+
+	public void SetToolGun () {
+		tool = Tool.Gun;
+	}
+
+	public void SetToolMachineGun () {
+		tool = Tool.MachineGun;
+	}
+
+	public void SetToolMagicStick () {
+		tool = Tool.MagicStick;
+	}
+
+	public void SetToolToy () {
+		tool = Tool.Toy;
+	}
+
+	public void SetToolMedInstrument () {
+		tool = Tool.MedInstrument;
+	}
+
+	public void SetToolHalloweenItem () {
+		tool = Tool.HalloweenItem;
+	}
+
+	public void SetToolCandy () {
+		tool = Tool.Candy;
+	}
+
+	public void SetStampImage (string name) {
+		stampName = name;
+	}
 
 	// Fills the panel's entries with the sticker prefabs, entry i getting prefab i
 	public void SetToolSticker (bool colorful) {
@@ -295,10 +346,14 @@ public class Painter : MonoBehaviour {
 		}
 	}
 
-	// Draws the placed stickers into the canvas, their images in drawing order, colour applied
+	// Draws the placed stickers that are being destroyed into the canvas, their images in drawing
+	// order, colour applied
 	public void BakeStickers (bool destroy) {
 		Rect canvasRect = backgroundRect.GetScreenRect (canvas);
 		foreach (StickerItem item in contour.GetComponentsInChildren<StickerItem> ()) {
+			if (!item.destroying) {
+				continue;
+			}
 			foreach (Image img in item.GetComponentsInChildren<Image> ()) {
 				if (!img.sprite || (img.name != "StickerMainImage" && img.name != "StickerMainImage_BG")) {
 					continue;
