@@ -24,6 +24,9 @@ namespace Example
 			{ "call", "call OBJECT Component.Method [ARGS]" }, { "save", "save" }, { "look", "look" }, { "quit", "quit" },
 		};
 
+		// The store's answers to a paid purchase: the billing stand-in never pays, so no command calls them.
+		static readonly string[] storeOnly = { "GalleryController.SaveFramesCount", "SceneElement.BuyElementSuccess" };
+
 		/// <summary>
 		/// Runs one command line; false after quit.
 		/// </summary>
@@ -169,6 +172,7 @@ namespace Example
 		{
 			string[] parts = target.Split('.');
 			if (parts.Length != 2) throw new FormatException();
+			if (storeOnly.Contains(target)) throw new ArgumentException(target + " is the store's answer to a paid purchase: only the store calls it");
 			Component component = go.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == go && c.GetType().Name == parts[0]);
 			if (component == null) throw new ArgumentException(go.name + " has no " + parts[0]);
 			MethodInfo method = component.GetType().GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
@@ -197,7 +201,7 @@ namespace Example
 
 		/// <summary>
 		/// The screen stand-in: the scene, then each visible sprite, image and text with its screen
-		/// position.
+		/// position, then each sound that plays.
 		/// </summary>
 		static void Look()
 		{
@@ -216,8 +220,15 @@ namespace Example
 				TextMesh mesh = t.GetComponent<TextMesh>();
 				if (mesh != null) Console.WriteLine(at + " text \"" + mesh.text + "\"");
 			}
+			foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying))
+				Console.WriteLine("  sound " + source.clip.name + (source.loop ? " looped" : " once") + " volume " + source.volume.ToString(CultureInfo.InvariantCulture));
 		}
 
-		static string Name(Sprite sprite) { return sprite != null && sprite.name != "" ? sprite.name : "-"; }
+		// A picture without a name, such as a saved drawing, by its size
+		static string Name(Sprite sprite)
+		{
+			if (sprite == null) return "-";
+			return string.IsNullOrEmpty(sprite.name) ? (int)sprite.rect.width + "x" + (int)sprite.rect.height : sprite.name;
+		}
 	}
 }

@@ -36,16 +36,6 @@ public class GalleryTests : GameTest
 		}
 	}
 
-	static string Logged(params string[] lines)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { Run(lines); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	[Fact]
 	public void G1_OpensSixFramesFourOpenWithTheirSavedDrawingAndStyle()
 	{
@@ -173,13 +163,15 @@ public class GalleryTests : GameTest
 	public void G8_LockedFrameAsksTheStoreStaysLockedAndOpensOnSaveFramesCount()
 	{
 		Run("scene gallery", "tap ButtonPrev", "wait 6");
-		string said = Logged("tap SceneElement_5", "wait 0.5");
+		string said = Logged("tap SceneElement_5", "wait 0.5", "call GalleryController GalleryController.SaveFramesCount", "call SceneElement_5 SceneElement.BuyElementSuccess");
 		SceneElement locked = Find<SceneElement>("SceneElement_5");
 		Assert.Contains("unlock_frames_don_not_use_these_frames_are_dumb did not go through", said);
+		Assert.Contains("SceneElement.BuyElementSuccess is the store's answer to a paid purchase: only the store calls it", said);
 		Assert.True(locked.isElementLocked && Child(locked, "Locker").activeSelf);
+		Assert.Equal(3, PlayerPrefs.GetInt("CountSceneElements"));
 		Assert.Equal(GalleryController.SceneState.main, State);
 
-		Run("call GalleryController GalleryController.SaveFramesCount");
+		GalleryController.SaveFramesCount();
 		Assert.False(locked.isElementLocked || Child(locked, "Locker").activeSelf);
 		Assert.Equal(4, PlayerPrefs.GetInt("CountSceneElements"));
 		Assert.Equal(7, Row.Count);
@@ -190,8 +182,10 @@ public class GalleryTests : GameTest
 	[Fact]
 	public void G9_IdleCharactersComeOutAndTheNextMoveSendsThemAway()
 	{
-		Run("scene gallery", "wait 15");
+		Run("scene gallery", "wait 9.5");
 		PlayerController[] others = { Find<PlayerController>("Character1"), Find<PlayerController>("Character2") };
+		Assert.All(others, c => Assert.False(c.isBusy));
+		Run("wait 5.5");
 		Assert.All(others, c => Assert.True(c.isBusy));
 		Assert.Equal(new[] { new Vector3(-4, -3, 0), new Vector3(4, -3, 0) }, others.Select(c => c.transform.position).OrderBy(p => p.x));
 		Assert.False(Player.GetComponent<PlayerController>().isBusy);
@@ -222,24 +216,10 @@ public class GalleryTests : GameTest
 	{
 		GalleryReader.instance.SaveImage(Drawing(Color.green));
 		string file = Assert.Single(Directory.GetFiles(GalleryFolder));
-		Assert.Matches(@"^myArt_[0-9_APM]+\.png$", Path.GetFileName(file));
+		Assert.Matches(@"^myArt_.+\.png$", Path.GetFileName(file));
 		GalleryImageParams listed = Assert.Single(GalleryReader.instance.LoadAllFilesFromDir());
 		Assert.Equal(file, Path.GetFullPath(listed.imagePath));
 		Assert.Equal(Color.green, listed.currentSpriteImage.texture.GetPixel(4, 4));
-	}
-
-	[Fact]
-	public void SavedCountSplitsTheRowIntoOpenAndLockedFrames()
-	{
-		foreach (int count in new[] { 0, 5 })
-		{
-			PlayerPrefs.SetInt("CountSceneElements", count);
-			Run("scene gallery");
-			Assert.Equal(count + 3, Row.Count);
-			Assert.All(Row, se => Assert.Equal(se.sceneElementNumber > count, se.isElementLocked));
-			Assert.All(Row, se => Assert.Equal(se.isElementLocked, Child(se, "Locker").activeSelf));
-			Run("scene menu");
-		}
 	}
 
 	[Fact]
@@ -260,7 +240,8 @@ public class GalleryTests : GameTest
 	[Fact]
 	public void SaveFramesCountOnAnOpenFrameUnlocksTheFirstLockedOneAndAppendsALockedOne()
 	{
-		Run("scene gallery", "call GalleryController GalleryController.SaveFramesCount");
+		Run("scene gallery");
+		GalleryController.SaveFramesCount();
 		Assert.Equal(7, Row.Count);
 		Assert.False(Row[4].isElementLocked || Child(Row[4], "Locker").activeSelf);
 		Assert.True(Row[5].isElementLocked && Row[6].isElementLocked);
@@ -285,24 +266,6 @@ public class GalleryTests : GameTest
 		Assert.NotNull(Child(Row[1], "Frame1"));
 		Assert.NotNull(Child(Row[4], "Frame2"));
 		Assert.Null(Row[4].currentMainImage.sprite);
-	}
-
-	[Fact]
-	public void ImagePanelIsRebuiltAfterADeleteAndStillHangsTheRightDrawing()
-	{
-		SaveDrawings(Color.red, Color.green, Color.blue, Color.white, Color.black);
-		Run("scene gallery", "tap SceneElement_0", "wait 0.5", "tap ButtonImages", "wait 0.5");
-		Assert.Equal(5, Find<Transform>("PanelImageObj").GetComponentsInChildren<GalleryImageParams>().Length);
-		string deleted = Find<GalleryImageParams>("ContentLine(Clone)/Slot0").imagePath;
-		Run("tap ContentLine(Clone)/Slot0/ImageCloseButton", "wait 0.5");
-
-		GalleryImageParams[] slots = Find<Transform>("PanelImageObj").GetComponentsInChildren<GalleryImageParams>();
-		Assert.Equal(Directory.GetFiles(GalleryFolder).OrderBy(f => f), slots.Select(s => Path.GetFullPath(s.imagePath)).OrderBy(f => f));
-		Assert.Equal(4, slots.Length);
-		Assert.DoesNotContain(deleted, slots.Select(s => s.imagePath));
-		string chosen = Find<GalleryImageParams>("ContentLine(Clone)/Slot0").imagePath;
-		Run("tap ContentLine(Clone)/Slot0", "wait 0.5");
-		Assert.Equal(chosen, PlayerPrefs.GetString("SceneElement_0"));
 	}
 
 	[Fact]

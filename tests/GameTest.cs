@@ -52,6 +52,19 @@ public abstract class GameTest : IDisposable
 	protected static T Find<T>(string path) { return Commands.Find(path).GetComponent<T>(); }
 
 	/// <summary>
+	/// What the commands print.
+	/// </summary>
+	protected static string Logged(params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { Run(lines); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	/// <summary>
 	/// The voice clips that play during the next seconds.
 	/// </summary>
 	protected static HashSet<string> Heard(float seconds)

@@ -1,4 +1,4 @@
-using System.Linq;
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -7,12 +7,8 @@ public class MenuTests : GameTest
 	[Fact]
 	public void MenuPlaysTheBackgroundMusicLoopedAtAFifth()
 	{
-		AudioSource music = Find<AudioSource>("AudioController");
-		Assert.Equal("GameBackground", music.clip.name);
-		Assert.True(music.loop && music.isPlaying);
-		Assert.Equal(0.2f, music.volume);
-		Run("wait 3");
-		Assert.True(music.isPlaying);
+		Assert.Contains("  sound GameBackground looped volume 0.2" + Environment.NewLine, Logged("look"));
+		Assert.Contains("  sound GameBackground looped volume 0.2" + Environment.NewLine, Logged("wait 3", "look"));
 	}
 
 	[Fact]
@@ -22,8 +18,10 @@ public class MenuTests : GameTest
 		Run("call Album MenuAlbum.TurnForvard");
 		Assert.All(buttons, b => Assert.False(Find<BoxCollider2D>(b).enabled));
 		Assert.True(Find<Animator>("Album").GetBool("Trigger"));
+		Find<Animator>("Album").SetBool("Trigger", false);
 		Run("call Album MenuAlbum.TurnBack");
 		Assert.All(buttons, b => Assert.True(Find<BoxCollider2D>(b).enabled));
+		Assert.True(Find<Animator>("Album").GetBool("Trigger"));
 
 		Run("call Album MenuAlbum.SetHighestLayer 3");
 		Assert.All(Find<Transform>("Album").GetComponentsInChildren<SpriteRenderer>(), r => Assert.Equal(60, r.sortingOrder));

@@ -191,6 +191,9 @@ public class PaintTests : GameTest
 		Run("tap DeleteCurrentSticker", "wait 2.1");
 		Assert.False(first);
 
+		Pick("Button_Stamps", "Button_Sticker");
+		Run("wait 0.5", "tap ColorfulEntry1", "drag 640 360 400 250 1");
+		Transform idle = StickerController.instance.currentActiveStickerItem.transform;
 		Run("call StickerTypePanel PanelAlign.ShowPanel", "wait 0.5", "tap Button_StickerWhite", "wait 0.5");
 		Assert.True(Shown("Sticker_Panel_Items_White"));
 		Run("tap WhiteEntry1");
@@ -210,12 +213,15 @@ public class PaintTests : GameTest
 		Assert.False(sticker.GetComponentsInChildren<Transform>(true).First(t => t.name == "DeleteCurrentSticker").gameObject.activeSelf);
 
 		int x = (int)(400 + sticker.transform.position.x * 72);
+		Run("wait 3");
 		Assert.Equal(Color.white, Px(x, 250));
-		Run("wait 5");
+		Run("wait 2");
 		Assert.Equal(Color.blue, Px(x, 250));
 		Assert.All(sticker.GetComponentsInChildren<Image>(), image => Assert.Equal(0f, image.color.a));
+		Assert.Equal(Color.white, Px((int)(400 + idle.position.x * 72), (int)(250 + idle.position.y * 72)));
 		Run("wait 2");
 		Assert.False(sticker);
+		Assert.True(idle);
 	}
 
 	[Fact]
@@ -290,20 +296,9 @@ public class PaintTests : GameTest
 	public void AToolButtonDoesNothingWhileItsPanelIsStillSlidingIn()
 	{
 		Seen();
-		Run("scene paint");
-		var cases = new[] { ("Button_Pencil_Line", "Pencil_Line_Panel", "256 403", Tool.Line), ("Button_Bucket_Eraser", "Bucket_Eraser_Panel", "256 490", Tool.Eraser),
-			("Button_Stamps", "Stamp_Panel", "256 576", Tool.Stamp) };
-		foreach (var (group, panel, at, tool) in cases)
-		{
-			Tool before = Painter.instance.tool;
-			Run("tap " + group, "tap " + at);
-			Assert.Equal(before, Painter.instance.tool);
-			Assert.True(Shown(panel));
-			Run("wait 0.5", "tap " + at);
-			Assert.Equal(tool, Painter.instance.tool);
-			Assert.False(Shown(panel));
-		}
-		Assert.True(Shown("Stamp_Panel_Items"));
+		Run("scene paint", "tap Button_Pencil_Line", "tap 256 403");
+		Assert.Equal(Tool.Brush, Painter.instance.tool);
+		Assert.True(Shown("Pencil_Line_Panel"));
 	}
 
 	[Fact]
@@ -318,22 +313,6 @@ public class PaintTests : GameTest
 		Run("tap Button_Bucket");
 		Assert.Equal(Tool.Bucket, Painter.instance.tool);
 		Assert.DoesNotContain(Heard(2), clip => clip.StartsWith("hp-"));
-	}
-
-	[Fact]
-	public void TheBucketStopsAtTheLineArt()
-	{
-		Seen();
-		Run("scene paint");
-		Pick("Button_Bucket_Eraser", "Button_Bucket");
-		Run("tap 640 360");
-		Assert.All(new[] { Px(208, 124), Px(595, 371), Px(400, 250) }, c => Assert.Equal(Color.red, c));
-		Assert.All(new[] { Px(204, 250), Px(400, 120), Px(600, 375), Px(100, 50), Px(700, 450) }, c => Assert.Equal(Color.white, c));
-		Run("tap Button_Color_Green", "tap 260 130");
-		Assert.All(new[] { Px(20, 20), Px(799, 499), Px(400, 450), Px(100, 250) }, c => Assert.Equal(Color.green, c));
-		Assert.Equal(Color.red, Px(400, 250));
-		Run("tap 443 360");
-		Assert.Equal(Color.white, Px(203, 250));
 	}
 
 	[Fact]

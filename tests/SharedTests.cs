@@ -92,7 +92,8 @@ public class SharedTests : GameTest
 
 		Assert.True(other.TalkDelayed_RandomPhrase(new[] { "hp-41" }, true));
 		other.StopTalking();
-		Assert.False(other.TalkDelayed("hp-nothing", true));
+		Assert.False(other.animPlayer.GetBool("Talking"));
+		Assert.DoesNotContain("hp-41", Heard(0.1f));
 	}
 
 	[Fact]
@@ -100,7 +101,7 @@ public class SharedTests : GameTest
 	{
 		Run("scene gallery", "wait 0.1");
 		Assert.False(Helpers.Find("Locker").activeSelf);
-		Assert.Equal(6, Helpers.FindAll("SceneElement_").Length);
+		Assert.Equal(Enumerable.Range(0, 6).Select(i => "SceneElement_" + i), Helpers.FindAll("SceneElement_").Select(g => g.name).OrderBy(n => n));
 
 		Run("scene paint", "wait 0.1");
 		Rect rect = Find<RectTransform>("Background").GetScreenRect(Find<Canvas>("CameraCanvas"));
