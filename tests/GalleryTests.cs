@@ -220,6 +220,10 @@ public class GalleryTests : GameTest
 		GalleryImageParams listed = Assert.Single(GalleryReader.instance.LoadAllFilesFromDir());
 		Assert.Equal(file, Path.GetFullPath(listed.imagePath));
 		Assert.Equal(Color.green, listed.currentSpriteImage.texture.GetPixel(4, 4));
+
+		// A file that is no picture hides no drawing beside it.
+		File.WriteAllText(Path.Combine(GalleryFolder, ".nomedia"), "");
+		Assert.Equal(new[] { ".nomedia", Path.GetFileName(file) }, GalleryReader.instance.LoadAllFilesFromDir().Select(g => Path.GetFileName(g.imagePath)).OrderBy(n => n, StringComparer.Ordinal));
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape, Z }
+	public enum KeyCode { Escape, Z }
 
 	public struct Touch
 	{

@@ -47,11 +47,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
+	public class WaitForEndOfFrame { }
 
-	public class WaitForEndOfFrame : YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -62,7 +60,7 @@ namespace UnityEngine
 	/// WaitForSeconds after that much game time, a Coroutine when it has ended. It stops with its
 	/// owner's object.
 	/// </summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -24,9 +23,6 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return (object)o != null && !o.destroyed; }
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
@@ -104,7 +100,6 @@ namespace UnityEngine
 		static void CopyFields(object from, object to, Type type, Dictionary<object, object> map)
 		{
 			if (from is Behaviour b) ((Behaviour)to).enabledValue = b.enabledValue;
-			if (from is Renderer r) ((Renderer)to).enabled = r.enabled;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
 				bool builtIn = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");

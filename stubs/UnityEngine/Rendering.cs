@@ -93,7 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { ARGB32, RGBA32, RGB24, ETC_RGB4 }
+	public enum TextureFormat { ETC_RGB4 }
 
 	/// <summary>
 	/// Row 0 is the bottom row, as in Unity. PNG goes through BigGustave.
@@ -119,13 +119,6 @@ namespace UnityEngine
 			return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 		}
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
-		}
-
-		public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
-
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			Color[] block = new Color[blockWidth * blockHeight];
@@ -134,16 +127,17 @@ namespace UnityEngine
 			return block;
 		}
 
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, pixels.Length); }
 
 		// There is no graphics device to upload to.
 		public void Apply() { }
 
+		// Bytes that are not a PNG leave the texture as it was, as in Unity.
 		public bool LoadImage(byte[] data)
 		{
-			Png png = Png.Open(data);
+			Png png;
+			try { png = Png.Open(data); }
+			catch (Exception) { return false; }
 			width = png.Width;
 			height = png.Height;
 			pixels = new Color32[width * height];
