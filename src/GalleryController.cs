@@ -121,8 +121,8 @@ public class GalleryController : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(1f);
 			// Not yielded, so StartPhrases ends here and these phrases run as a separate
-			// coroutine.
-			StartCoroutine(TalkDelayed(new string[] { "hp-17", "hp-18" }, 1f));
+			// coroutine, kept in tutorialCoroutine so a move stops them too.
+			tutorialCoroutine = StartCoroutine(TalkDelayed(new string[] { "hp-17", "hp-18" }, 1f));
 			PlayerPrefs.SetInt("GalleryTutorial", 1); 
 		}
 	}
@@ -455,6 +455,11 @@ public class GalleryController : MonoBehaviour {
 
 									if (PlayerPrefs.GetInt("FramesImagesTutorial", 0) == 0)
 									{
+										if (tutorialCoroutine != null)
+										{
+											StopCoroutine(tutorialCoroutine);
+											player.StopTalking();
+										}
 										tutorialCoroutine = StartCoroutine(FramePictureTutorial());
 									}
 								}

@@ -55,7 +55,15 @@ public class GalleryImageParams : MonoBehaviour {
 	{
 		Debug.Log("NullMe");
 		isPlaceUsedInTable = false;
-		GetComponent<Image>().sprite = (Sprite)null;
+		gameObject.SetActive(true);
+		if (isUI)
+		{
+			GetComponent<Image>().sprite = (Sprite)null;
+		}
+		else
+		{
+			GetComponent<SpriteRenderer>().sprite = (Sprite)null;
+		}
 		imagePath = string.Empty;
 	}
 }

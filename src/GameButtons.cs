@@ -251,7 +251,7 @@ public class GameButtons : MonoBehaviour {
 			PlayerPrefs.SetInt ("StampTutorial", 1);
 			PlayerPrefs.SetInt ("BucketTutorial", 1);
 			PlayerPrefs.SetInt ("EraserTutorial", 1);
-			PlayerPrefs.SetInt ("EraserTutorial", 1);
+			PlayerPrefs.SetInt ("SprayTutorial", 1);
 			PlayerPrefs.SetInt ("BlotTutorial", 1);
 			PlayerPrefs.SetInt ("PistolTutorial", 1);
 			PlayerPrefs.SetInt ("GunTutorial", 1);
@@ -370,7 +370,7 @@ public class GameButtons : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(0.5f);
-		while (peppaController.TalkDelayed("GetComponentInChildrenhp-34", false)) {
+		while (peppaController.TalkDelayed("hp-34", false)) {
 			yield return new WaitForEndOfFrame();
 		}
 		yield return new WaitForSeconds(0.5f);
@@ -676,9 +676,9 @@ public class GameButtons : MonoBehaviour {
 										PanelAlign.HideAllPanels ();
 										Painter.instance.paint = true;
 										Painter.instance.dragEnd = Vector2.zero;
-										if (PlayerPrefs.GetInt ("EraserTutorial", 0) == 0) {
+										if (PlayerPrefs.GetInt ("SprayTutorial", 0) == 0) {
 											StartCoroutine (TalkDelayed ("hp-46", 0.5f));
-											PlayerPrefs.SetInt ("EraserTutorial", 1);
+											PlayerPrefs.SetInt ("SprayTutorial", 1);
 										}
 									}
 								} else if (hit.collider.name == "Button_Katana") {
@@ -836,7 +836,7 @@ public class GameButtons : MonoBehaviour {
 										ColorPanelStatus (false);
 									}
 								} else if (hit.collider.name == "Button_SizeSmall") {
-									SetSize (7);
+									SetSize (10);
 									Debug.Log ("SetSize");
 									currentSelectedSizePanel.GetComponent<PainSizePanel> ().Select (10);
 								} else if (hit.collider.name == "Button_SizeMedium") {

@@ -276,8 +276,8 @@ public class PanelAlign : MonoBehaviour
 	/// <summary>
 	/// _dir scales deltaStep as a fraction of screen size measured from the edge. For a left panel
 	/// with deltaStep 0.1 on a 1000 px wide screen, _dir 1 gives x = 100 (on-screen) and -3 gives x
-	/// = -300 (off-screen). Right and top mirror this from the far edge. The z of 10 is the
-	/// distance from the camera.
+	/// = -300 (off-screen). Bottom measures up from the bottom edge the same way; right and top
+	/// mirror this from the far edge. The z of 10 is the distance from the camera.
 	/// </summary>
 	private void UpdateMove (Transform _objToMove, int _dir)
 	{
@@ -290,6 +290,9 @@ public class PanelAlign : MonoBehaviour
 			break;
 		case PanelType.top:
 			_objToMove.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height - Screen.height * deltaStep * _dir, 10));
+			break;
+		case PanelType.bottom:
+			_objToMove.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, 0 + Screen.height * deltaStep * _dir, 10));
 			break;
 		}
 	}

@@ -137,7 +137,8 @@ public class PanelImages : MonoBehaviour
 
     /// <summary>
     /// UI variant, and it may run again: clones from the previous call are destroyed and the
-    /// template slots are cleared with NullMe so old images do not linger.
+    /// template slots are cleared with NullMe so old images do not linger. Unused slots are only
+    /// switched off, so NullMe can bring the template's back.
     /// </summary>
     private void InitUIPanel(List<GalleryImageParams> _list_images)
     {
@@ -147,6 +148,7 @@ public class PanelImages : MonoBehaviour
         {
             foreach (var item in list_contentLines)
             {
+                item.transform.parent = null;
                 Destroy(item);
             }
             list_contentLines.Clear();
@@ -159,7 +161,7 @@ public class PanelImages : MonoBehaviour
             if (item.name == "ContentLine")
             {
                 srcAndFirstContentLine = item.gameObject;
-                foreach (var item2 in srcAndFirstContentLine.GetComponentsInChildren<GalleryImageParams>())
+                foreach (var item2 in srcAndFirstContentLine.GetComponentsInChildren<GalleryImageParams>(true))
                 {
                     item2.NullMe();
                 }
@@ -177,6 +179,7 @@ public class PanelImages : MonoBehaviour
             else if (item.name == "ButtonClosePanel")
             {
                 Button but = item.GetComponent<Button>();
+                but.onClick.RemoveAllListeners();
                 but.onClick.AddListener(delegate 
                     {
                         OnClosePanelNoChoice();
@@ -203,7 +206,7 @@ public class PanelImages : MonoBehaviour
             list_contentLines.Add(go);
         }
 
-        GalleryImageParams[] mas_gip = trContent.GetComponentsInChildren<GalleryImageParams>();
+        GalleryImageParams[] mas_gip = trContent.GetComponentsInChildren<GalleryImageParams>(true);
 
         for (int i = 0; i < _list_images.Count; i++)
         {
@@ -214,7 +217,7 @@ public class PanelImages : MonoBehaviour
         {
             if (!item.isPlaceUsedInTable)
             {
-                Destroy(item.gameObject);
+                item.gameObject.SetActive(false);
             }
         }
 
@@ -230,7 +233,7 @@ public class PanelImages : MonoBehaviour
             if (item.name == "ContentLine")
             {
                 srcAndFirstContentLine = item.gameObject;
-                foreach (var item2 in srcAndFirstContentLine.GetComponentsInChildren<GalleryImageParams>())
+                foreach (var item2 in srcAndFirstContentLine.GetComponentsInChildren<GalleryImageParams>(true))
                 {
                     item2.NullMe();
                 }
@@ -250,6 +253,7 @@ public class PanelImages : MonoBehaviour
             else if (item.name == "ButtonClosePanel")
             {
                 Button but = item.GetComponent<Button>();
+                but.onClick.RemoveAllListeners();
                 but.onClick.AddListener(delegate 
                     {
                         OnClosePanelNoChoice();
@@ -299,7 +303,7 @@ public class PanelImages : MonoBehaviour
         {
             if (!item.isPlaceUsedInTable)
             {
-                Destroy(item.gameObject);
+                item.gameObject.SetActive(false);
             }
         }
     }
@@ -312,10 +316,11 @@ public class PanelImages : MonoBehaviour
     //Dont called now
     public void ClearAllContentLines()
     {
-        for (int i = 1; i < list_contentLines.Count; i++)
+        for (int i = 0; i < list_contentLines.Count; i++)
         {
             Destroy(list_contentLines[i]);
         }
+        list_contentLines.Clear();
     }
     private Vector2 startClickPos;
     private bool isSelectDone;

@@ -105,6 +105,7 @@ public class PlayerController : MonoBehaviour
                 else
                 {
                     walkNow = false;
+                    animPlayer.SetBool(currentWalkAnimType.ToString(), false);
                     animPlayer.SetBool("Walking", false);
                     animPlayer.SetBool("Walk", false);
                 }
@@ -206,6 +207,8 @@ public class PlayerController : MonoBehaviour
         }
         walkNow = false;
         animPlayer.SetBool(currentWalkAnimType.ToString(), false);
+        animPlayer.SetBool("Walking", false);
+        animPlayer.SetBool("Walk", false);
     }
 
     public bool WalkCheck()
@@ -298,7 +301,7 @@ public class PlayerController : MonoBehaviour
         if (soundHash == 0)
         {
 
-            soundHash = SoundEffectsController.Play_By_Name_Delayed(_clipName, true);
+            soundHash = SoundEffectsController.Play_By_Name_Delayed(_clipName, isStrongNameEqual);
         }
         if (SoundEffectsController.IsThisClipEnded(soundHash))
         {
@@ -342,6 +345,7 @@ public class PlayerController : MonoBehaviour
         // This stops every sound, not only this character's.
         SoundEffectsController.StopAll();
         animPlayer.SetBool("Talking", false);
+        animPlayer.SetBool("IdleTalking", false);
         soundHash = 0;
         amITalkingSomethingNow = false;
     }

@@ -56,9 +56,23 @@ public class GalleryTests : GameTest
 		}
 		Assert.Equal(Color.red, Shown(Row[2].currentMainImage));
 		Assert.Null(Row[1].currentMainImage.sprite);
-		Assert.Equal(Path.GetFileName(file), Path.GetFileName(Find<PanelImages>("PanelImages").GetComponentsInChildren<GalleryImageParams>(true).Single().imagePath));
+		Assert.Equal(Path.GetFileName(file), Path.GetFileName(Find<PanelImages>("PanelImages").GetComponentsInChildren<GalleryImageParams>(true).Single(g => g.gameObject.activeSelf).imagePath));
 		Assert.Subset(heard, new HashSet<string> { "hp-15", "hp-17", "hp-18" });
 		Assert.DoesNotContain("hp-16", heard);
+	}
+
+	[Fact]
+	public void ImagePanelBuiltAgainHoldsEveryDrawing()
+	{
+		SaveDrawings(Color.red);
+		Run("scene gallery");
+		// The closed panel, its short first row and the rows of the last build are all reused.
+		for (int i = 1; i <= 3; i++) File.WriteAllBytes(Path.Combine(GalleryFolder, "drawing" + i + ".png"), Drawing(Color.blue));
+		PanelImages.instance.InitPanel(GalleryReader.instance.LoadAllFilesFromDir());
+		PanelImages.instance.InitPanel(GalleryReader.instance.LoadAllFilesFromDir());
+		Run("tap SceneElement_0", "wait 0.5", "tap ButtonImages", "wait 0.5");
+		Assert.Equal(Directory.GetFiles(GalleryFolder).Select(Path.GetFileName).OrderBy(n => n),
+			Find<Transform>("PanelImageObj").GetComponentsInChildren<GalleryImageParams>().Select(g => Path.GetFileName(g.imagePath)).OrderBy(n => n));
 	}
 
 	[Fact]

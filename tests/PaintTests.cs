@@ -7,7 +7,7 @@ using Xunit;
 public class PaintTests : GameTest
 {
 	static readonly string[] hints = { "PencilLineTutorial", "BucketEraserTutorial", "SprayKatanaTutorial", "StampStickerTutorial", "ColorPickTutorial",
-		"MultipencilTutorial", "LineTutorial", "StickerTutorial", "StampTutorial", "BucketTutorial", "EraserTutorial", "BlotTutorial", "PistolTutorial",
+		"MultipencilTutorial", "LineTutorial", "StickerTutorial", "StampTutorial", "BucketTutorial", "EraserTutorial", "SprayTutorial", "BlotTutorial", "PistolTutorial",
 		"GunTutorial", "MachineGunTutorial", "MagicStickTutorial", "ToyTutorial", "MedInstrumentTutorial", "HalloweenItemTutorial", "CandyTutorial" };
 
 	// Every hint but the given ones marked as heard.
@@ -91,7 +91,7 @@ public class PaintTests : GameTest
 		Seen();
 		Run("scene paint");
 		string[] sizes = { "Button_SizeSmall", "Button_SizeMedium", "Button_SizeBig" };
-		int[] widths = { 7, 17, 25 };
+		int[] widths = { 10, 17, 25 };
 		for (int i = 0; i < sizes.Length; i++)
 		{
 			Run("call PaintController GameButtons.ShowSizePicker", "wait 0.5", "tap " + sizes[i]);
@@ -257,6 +257,14 @@ public class PaintTests : GameTest
 		Run("wait 0.5");
 		Assert.Equal(new Vector3(256, 360, 10), Camera.main.WorldToScreenPoint(pencil.position));
 		Assert.Equal(1.5f, pencil.localScale.x);
+
+		// A bottom panel slides up from the bottom edge and back down.
+		Transform bottom = Find<Transform>("All_Tools_Panel");
+		bottom.GetComponent<PanelAlign>().currentPanelType = PanelAlign.PanelType.bottom;
+		Run("call All_Tools_Panel PanelAlign.ShowPanel", "wait 0.5");
+		Assert.Equal(new Vector3(640, 144, 10), Camera.main.WorldToScreenPoint(bottom.position));
+		Run("call All_Tools_Panel PanelAlign.HidePanel", "wait 0.5");
+		Assert.Equal(new Vector3(640, -216, 10), Camera.main.WorldToScreenPoint(bottom.position));
 	}
 
 	[Fact]

@@ -50,21 +50,23 @@ public class SharedTests : GameTest
 	{
 		Run("scene gallery", "wait 0.1");
 		PlayerController peppa = Find<PlayerController>("Peppa");
+		peppa.WalkSetWalkAnimType(WalkAnimType.Run);
 		peppa.Walk("EndPoint1");
 		Assert.Equal(180f, peppa.transform.rotation.eulerAngles.y);
 		peppa.WalkAddQueue("EndPoint2");
 		Run("wait 4");
 		Assert.Equal(new Vector2(4, -3), (Vector2)peppa.transform.position);
 		Assert.Equal(0f, peppa.transform.rotation.eulerAngles.y);
-		Assert.False(peppa.WalkCheck());
+		Assert.False(peppa.WalkCheck() || peppa.animPlayer.GetBool("Run"));
 
 		peppa.Walk("PlayerPos", 2f);
 		Run("wait 2");
 		Assert.True(peppa.transform.localScale.x > 1.1f);
 		peppa.Walk(1f, 1f);
+		Run("wait 0.1");
 		peppa.WalkStop(WalkDirection.inverse);
 		Assert.Equal(180f, peppa.transform.rotation.eulerAngles.y);
-		Assert.False(peppa.WalkCheck());
+		Assert.False(peppa.WalkCheck() || peppa.animPlayer.GetBool("Walking") || peppa.animPlayer.GetBool("Walk"));
 
 		peppa.Sit();
 		Assert.True(peppa.animPlayer.GetBool("sitIdle"));
@@ -92,7 +94,7 @@ public class SharedTests : GameTest
 
 		Assert.True(other.TalkDelayed_RandomPhrase(new[] { "hp-41" }, true));
 		other.StopTalking();
-		Assert.False(other.animPlayer.GetBool("Talking"));
+		Assert.False(other.animPlayer.GetBool("Talking") || other.animPlayer.GetBool("IdleTalking"));
 		Assert.DoesNotContain("hp-41", Heard(0.1f));
 	}
 
