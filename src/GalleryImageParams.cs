@@ -58,11 +58,11 @@ public class GalleryImageParams : MonoBehaviour {
 		gameObject.SetActive(true);
 		if (isUI)
 		{
-			GetComponent<Image>().sprite = (Sprite)null;
+			GetComponent<Image>().sprite = null;
 		}
 		else
 		{
-			GetComponent<SpriteRenderer>().sprite = (Sprite)null;
+			GetComponent<SpriteRenderer>().sprite = null;
 		}
 		imagePath = string.Empty;
 	}

@@ -113,24 +113,24 @@ public class PanelAlign : MonoBehaviour
 		case PanelType.left:
 			transform.position = Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height * 0.5f, 10));
 			transform.position = new Vector3 (transform.position.x - deltaStep, transform.position.y, transform.position.z);
-			correctPlace = (Vector2)Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height * 0.5f, 10));
+			correctPlace = Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height * 0.5f, 10));
 			correctPlace = new Vector3 (correctPlace.x + deltaStep, transform.position.y, transform.position.z);
 			break;
 		case PanelType.right:
 			transform.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height * 0.5f, 10));
 			transform.position = new Vector3 (transform.position.x + deltaStep, transform.position.y, transform.position.z);
-			correctPlace = (Vector2)Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height * 0.5f, 10));
+			correctPlace = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height * 0.5f, 10));
 			correctPlace = new Vector3 (correctPlace.x - deltaStep, transform.position.y, transform.position.z);
 			break;
 		case PanelType.top:
 			transform.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height, 10));
 			transform.position = new Vector3 (transform.position.x, transform.position.y + deltaStep, transform.position.z);
-			correctPlace = (Vector2)Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height * deltaStep, 10));
+			correctPlace = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height * deltaStep, 10));
 			break;
 		case PanelType.bottom:
 			transform.position = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, 0, 10));
 			transform.position = new Vector3 (transform.position.x, transform.position.y - deltaStep, transform.position.z);
-			correctPlace = (Vector2)Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height * deltaStep, 10));
+			correctPlace = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width * 0.5f, Screen.height * deltaStep, 10));
 			break;
 		}
 
@@ -243,8 +243,8 @@ public class PanelAlign : MonoBehaviour
 				UpdateMove (targetPos, currentPanelType == PanelType.top ? -1 : -3);
 				// Two steps per frame, so hiding covers up to 600 units a second against 300 for
 				// showing.
-				transform.position = (Vector2)Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);
-				transform.position = (Vector2)Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);			
+				transform.position = Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);
+				transform.position = Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);			
 				// Within 0.05 world units counts as arrived.
 				if (Vector2.Distance (transform.position, targetPos.position) < 0.05f) {
 					currentPanelState = PanelState.hiddenNow;
@@ -257,7 +257,7 @@ public class PanelAlign : MonoBehaviour
 				if (Vector2.Distance (transform.position, targetPos.position) < 0.05f) {
 					currentPanelState = PanelState.shownNow;
 				}
-				transform.position = (Vector2)Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);			
+				transform.position = Vector2.MoveTowards (transform.position, targetPos.position, Time.deltaTime * 300);			
 				break;
 			case PanelState.shownNow:
 				// It keeps tracking the target, so a shown panel follows camera pans and zoom.

@@ -73,7 +73,7 @@ public class PanelFrames : MonoBehaviour
 
 		// Ceiling division: 5 frames at 2 per line give 3 lines. The template is the first line,
 		// so 2 clones are made.
-		float linesAmount = ((float)src_list_Frames.Count / (float)imagesInLine);
+		float linesAmount = (float)src_list_Frames.Count / imagesInLine;
 		if (linesAmount > (int)linesAmount) {
 			linesAmount = (int)(linesAmount + 1);
 		}
@@ -118,7 +118,7 @@ public class PanelFrames : MonoBehaviour
 			}
 		}			
 
-		float linesAmount = ((float)src_list_Frames.Count / (float)imagesInLine);
+		float linesAmount = (float)src_list_Frames.Count / imagesInLine;
 		if (linesAmount > (int)linesAmount) {
 			linesAmount = (int)(linesAmount + 1);
 		}
@@ -149,11 +149,11 @@ public class PanelFrames : MonoBehaviour
 		// Taps count only in the gallery's frames state and after the show delay has passed.
 		if (GalleryController.instance.currentSceneState == GalleryController.SceneState.PanelFrames && currentPanelState == PanelState.shown) {
 			if (Input.GetMouseButtonDown (0)) {
-				startClickPos = (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition);
+				startClickPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			}
 			// A release within 0.5 world units of the press counts as a tap. Longer moves are
 			// scroll drags and select nothing.
-			if (Input.GetMouseButtonUp (0) && Vector2.Distance (startClickPos, (Vector2)Camera.main.ScreenToWorldPoint (Input.mousePosition)) < 0.5f) {
+			if (Input.GetMouseButtonUp (0) && Vector2.Distance (startClickPos, Camera.main.ScreenToWorldPoint (Input.mousePosition)) < 0.5f) {
 				Vector3 touchDownWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 				RaycastHit2D[] hits = Physics2D.RaycastAll (touchDownWorld, Vector2.zero);
 				if (hits != null) {

@@ -94,7 +94,7 @@ public class PanelImages : MonoBehaviour
 
         // Row count is the ceiling of count / imagesInLine. For example, 7 images at 3 per line
         // gives 2.33, which rounds up to 3 rows, while 6 images stays at 2.
-        float contentLinesCount = ((float)_list_images.Count / (float)imagesInLine);
+        float contentLinesCount = (float)_list_images.Count / imagesInLine;
 
         if (contentLinesCount > (int)contentLinesCount)
             contentLinesCount = (int)(contentLinesCount + 1);
@@ -104,7 +104,7 @@ public class PanelImages : MonoBehaviour
         // the template.
         for (int i = 0; i < (contentLinesCount - 1); i++)
         {
-            GameObject go = (GameObject)Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
+            GameObject go = Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
                                                                          srcAndFirstContentLine.transform.position.y - 2f),
                                                                         Quaternion.identity);
             go.transform.parent = trContent;
@@ -188,7 +188,7 @@ public class PanelImages : MonoBehaviour
             }
         }
 
-        float contentLinesCount = ((float)_list_images.Count / (float)imagesInLine);
+        float contentLinesCount = (float)_list_images.Count / imagesInLine;
 
         if (contentLinesCount > (int)contentLinesCount)
             contentLinesCount = (int)(contentLinesCount + 1);
@@ -196,7 +196,7 @@ public class PanelImages : MonoBehaviour
         list_contentLines = new List<GameObject>();
         for (int i = 0; i < (contentLinesCount - 1); i++)
         {
-            GameObject go = (GameObject)Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
+            GameObject go = Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
                                                                          srcAndFirstContentLine.transform.position.y - 2f),
                                                                         Quaternion.identity);
             go.transform.parent = trContent;
@@ -262,7 +262,7 @@ public class PanelImages : MonoBehaviour
             }
         }
 
-        float contentLinesCount = ((float)_list_images.Count / (float)imagesInLine);
+        float contentLinesCount = (float)_list_images.Count / imagesInLine;
 
         if (contentLinesCount > (int)contentLinesCount)
             contentLinesCount = (int)(contentLinesCount + 1);
@@ -270,7 +270,7 @@ public class PanelImages : MonoBehaviour
         list_contentLines = new List<GameObject>();
         for (int i = 0; i < (contentLinesCount - 1); i++)
         {
-            GameObject go = (GameObject)Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
+            GameObject go = Instantiate(srcAndFirstContentLine, new Vector2(srcAndFirstContentLine.transform.position.x,
                                                                          srcAndFirstContentLine.transform.position.y - 2f),
                                                                         Quaternion.identity);
             go.transform.parent = trContent;
