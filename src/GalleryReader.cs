@@ -93,7 +93,6 @@ public class GalleryReader : MonoBehaviour {
 		// Separators from the date string become underscores so the name stays a single path
 		// segment.
 		string pngExtension = "myArt_" + DateTime.Now.ToString().Replace('/','_').Replace(' ', '_').Replace(':', '_') + ".png"; 
-		string androidLocation = Application.persistentDataPath + "/" + folderName + "/" + pngExtension; //path to the save folder
 		string myFolderLocation = targetDirectory + "/" + folderName + "/"; //path to the gallery
 		string myScreenshotLocation = myFolderLocation + pngExtension;
 

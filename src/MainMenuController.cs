@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MainMenuController : MonoBehaviour
 {    
-    string BackMusic = ("GameBackground");    
+    string BackMusic = "GameBackground";    
 
     private void Start()
     {        

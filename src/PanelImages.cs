@@ -222,7 +222,7 @@ public class PanelImages : MonoBehaviour
         }
 
         // The panel starts closed; ShowPanelImages activates it.
-        PanelImageObj.gameObject.SetActive(false);
+        PanelImageObj.SetActive(false);
     }
 
     //Not simple panel only
@@ -401,7 +401,7 @@ public class PanelImages : MonoBehaviour
             scrollBase.ShowHideItems(false);
 
         if (PanelImageObj)
-            PanelImageObj.gameObject.SetActive(false);
+            PanelImageObj.SetActive(false);
 
         if (!isUI)
         {
@@ -419,7 +419,7 @@ public class PanelImages : MonoBehaviour
         // including the release of the click that opened the panel.
         StartCoroutine(ShowPanel());
         if (PanelImageObj)
-            PanelImageObj.gameObject.SetActive(true);
+            PanelImageObj.SetActive(true);
 
         if (!isUI)
         {

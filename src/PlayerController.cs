@@ -79,7 +79,7 @@ public class PlayerController : MonoBehaviour
             animPlayer.SetBool("Walk", true);
 
             transform.position = Vector2.MoveTowards(transform.position
-                                        , new Vector2(targetPosition.x, targetPosition.y)
+                                        , targetPosition
                                         , Time.deltaTime * walkSpeed);
 
             // The scale step is deltaTime / distanseForScale, so over a 5-unit walk the scale

@@ -121,8 +121,7 @@ public class SceneElement : MonoBehaviour
 
         // The old image fades out and is destroyed 6 s later, which gives the fade time to finish.
         // The new image becomes the current one at once.
-        var _goToDestroy = currentGOMainImage;
-        Destroy(_goToDestroy, 6f);
+        Destroy(currentGOMainImage, 6f);
         currentGOMainImage = go;
 
 
@@ -155,8 +154,7 @@ public class SceneElement : MonoBehaviour
             StartCoroutine(StaticParams.LerpColor(currentGOMainFrame, 0));
         }
 
-        var _goToDestroy = currentGOMainFrame;
-        Destroy(_goToDestroy, 6f);
+        Destroy(currentGOMainFrame, 6f);
         currentGOMainFrame = go;
     }
     /// <summary>
@@ -165,7 +163,7 @@ public class SceneElement : MonoBehaviour
     /// <param name="fip"></param>
     private void SetMainFrame_Startup(GameObject fip)
     {
-        GameObject go = Instantiate(fip.gameObject);
+        GameObject go = Instantiate(fip);
         go.name = fip.name;
 
         go.transform.position = fip.transform.position;
