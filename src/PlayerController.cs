@@ -266,7 +266,7 @@ public class PlayerController : MonoBehaviour
             soundHash = SoundEffectsController.Play_By_Name_Delayed(_clipName);
             amITalkingSomethingNow = true;
         }
-        if (SoundEffectsController.IsThisClipEnded(soundHash))
+        if (SoundEffectsController.IsThisClipPlaying(soundHash))
         {
 			animPlayer.SetBool("Talking", true);
 			animPlayer.SetBool("IdleTalking", true);
@@ -303,7 +303,7 @@ public class PlayerController : MonoBehaviour
 
             soundHash = SoundEffectsController.Play_By_Name_Delayed(_clipName, isStrongNameEqual);
         }
-        if (SoundEffectsController.IsThisClipEnded(soundHash))
+        if (SoundEffectsController.IsThisClipPlaying(soundHash))
         {
 			animPlayer.SetBool("Talking", true);
 			animPlayer.SetBool("IdleTalking", true);
@@ -325,7 +325,7 @@ public class PlayerController : MonoBehaviour
 
             soundHash = SoundEffectsController.StopAnd_Play_By_Name_Random(_clipName, isStrongNameEqual);
         }
-        if (SoundEffectsController.IsThisClipEnded(soundHash))
+        if (SoundEffectsController.IsThisClipPlaying(soundHash))
         {
             animPlayer.SetBool("Talking", true);
             animPlayer.SetBool("IdleTalking", true);

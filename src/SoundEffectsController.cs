@@ -40,7 +40,7 @@ public static class SoundEffectsController
 	}
 
 	// True while the clip of that handle is still playing
-	public static bool IsThisClipEnded(int handle)
+	public static bool IsThisClipPlaying(int handle)
 	{
 		AudioSource source;
 		return playingSources.TryGetValue(handle, out source) && source && source.isPlaying;
