@@ -196,9 +196,9 @@ public class GalleryController : MonoBehaviour {
 		SetSceneState(SceneState.main);
 	}
 
-	private void OnAdsEnabled(bool param) //If Admob advertising is disabled, one more frame is unlocked once
+	private void OnAdsEnabled(bool isAdsEnabled) //If Admob advertising is disabled, one more frame is unlocked once
 	{
-		if (!param) //Admob is disabled
+		if (!isAdsEnabled) //Admob is disabled
 		{
 			// GetInt gives 0 for a missing key, so this runs once until PlayerPrefs is cleared.
 			if (PlayerPrefs.GetInt("isFirstLauchAfterDeleteApp") == 0) //Initialization on first occurrence.  After the first reinstall the app, the condition is executed
@@ -230,10 +230,10 @@ public class GalleryController : MonoBehaviour {
 	void InitFrames()
 	{
 		if (!PlayerPrefs.HasKey("CountSceneElements")) PlayerPrefs.SetInt("CountSceneElements", defaultOpenFrames);
-		int temp = PlayerPrefs.GetInt("CountSceneElements"); //how much is already opened
-		for (int i = 0; i < temp + defaultOpenFrames; i++)
+		int openedCount = PlayerPrefs.GetInt("CountSceneElements"); //how much is already opened
+		for (int i = 0; i < openedCount + defaultOpenFrames; i++)
 		{
-			if (i <= temp) DropUnlockedElement(i);
+			if (i <= openedCount) DropUnlockedElement(i);
 			else DropLockedElement(i);
 		}
 	}

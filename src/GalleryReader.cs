@@ -92,9 +92,9 @@ public class GalleryReader : MonoBehaviour {
 	{
 		// Separators from the date string become underscores so the name stays a single path
 		// segment.
-		string pngExtension = "myArt_" + DateTime.Now.ToString().Replace('/','_').Replace(' ', '_').Replace(':', '_') + ".png"; 
+		string pngFileName = "myArt_" + DateTime.Now.ToString().Replace('/','_').Replace(' ', '_').Replace(':', '_') + ".png"; 
 		string myFolderLocation = targetDirectory + "/" + folderName + "/"; //path to the gallery
-		string myScreenshotLocation = myFolderLocation + pngExtension;
+		string myScreenshotLocation = myFolderLocation + pngFileName;
 
 		Debug.Log(myScreenshotLocation);
 

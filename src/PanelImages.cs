@@ -344,10 +344,10 @@ public class PanelImages : MonoBehaviour
                     if (Vector2.Distance(startClickPos, clickPos) < 0.5f)
                     {
 
-                        Vector3 wordPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                        Vector3 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         // A zero-direction RaycastAll returns every collider under the point, so
                         // overlapping slots each get SelectImageClick.
-                        RaycastHit2D[] hits = Physics2D.RaycastAll(wordPos, Vector2.zero);
+                        RaycastHit2D[] hits = Physics2D.RaycastAll(worldPos, Vector2.zero);
 
                         if (hits != null)
                         {

@@ -64,10 +64,10 @@ public class SceneElement : MonoBehaviour
         // name. Slots that share a number overwrite each other's saves.
         if(PlayerPrefs.HasKey("SceneElement_" + sceneElementNumber))
         {
-            var tex = GalleryReader.instance.LoadImage(PlayerPrefs.GetString("SceneElement_" + sceneElementNumber));
-            if(tex)
+            var sprite = GalleryReader.instance.LoadImage(PlayerPrefs.GetString("SceneElement_" + sceneElementNumber));
+            if(sprite)
             {
-                currentMainImage.sprite = tex;
+                currentMainImage.sprite = sprite;
             }
         }
     }
@@ -160,13 +160,13 @@ public class SceneElement : MonoBehaviour
     /// <summary>
     /// Only for start of game
     /// </summary>
-    /// <param name="fip"></param>
-    private void SetMainFrame_Startup(GameObject fip)
+    /// <param name="_srcGoFrame"></param>
+    private void SetMainFrame_Startup(GameObject _srcGoFrame)
     {
-        GameObject go = Instantiate(fip);
-        go.name = fip.name;
+        GameObject go = Instantiate(_srcGoFrame);
+        go.name = _srcGoFrame.name;
 
-        go.transform.position = fip.transform.position;
+        go.transform.position = _srcGoFrame.transform.position;
         go.transform.parent = transform;
         go.transform.position = transform.position;
         go.transform.localScale = new Vector3(0.87f, 1f, 1f);
@@ -184,11 +184,11 @@ public class SceneElement : MonoBehaviour
     IEnumerator WaitForEndPoint()
     {
         //Get point
-        int endPointCONST = 0;
+        int endPointIndex = 0;
         // Sends up to two characters, one per second, to endPoint[0] and endPoint[1], so endPoint
         // needs at least two entries. If no free non-player character exists, that end point is
         // skipped.
-        while (endPointCONST < 2)
+        while (endPointIndex < 2)
         {
             //Random shuffle
             foreach (PlayerController pc in characters.Shuffle())
@@ -202,14 +202,14 @@ public class SceneElement : MonoBehaviour
                         // Marked busy here. The character is left out of later spawns until
                         // something clears the flag.
                         pc.isBusy = true;
-                        pc.Walk(endPoint[endPointCONST].position);
+                        pc.Walk(endPoint[endPointIndex].position);
                         break;
                     }
                 }
                 
             }
             yield return new WaitForSeconds(1f);
-            endPointCONST++;
+            endPointIndex++;
         }
         
     }
