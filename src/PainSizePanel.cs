@@ -14,7 +14,7 @@ public class PainSizePanel : MonoBehaviour {
 				buttonSize = 25;
 			}
 			if (buttonSize != 0) {
-				sr.color = buttonSize == size ? new Color (1f, 1f, 1f, 1f) : new Color (1f, 1f, 1f, 0.5f);
+				sr.color = buttonSize == size ? Color.white : new Color (1f, 1f, 1f, 0.5f);
 			}
 		}
 	}

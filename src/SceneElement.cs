@@ -108,7 +108,7 @@ public class SceneElement : MonoBehaviour
         go.GetComponent<SpriteRenderer>().sortingOrder = currentMainImage.sortingOrder;
         go.transform.parent = transform;
         StartCoroutine(StaticParams.MoveToCorrectPlace(go.transform, currentMainImage.transform, 5f));
-        StartCoroutine(StaticParams.Scale(go.transform, new Vector3(1f, 1f, 1f), 2f));
+        StartCoroutine(StaticParams.Scale(go.transform, Vector3.one, 2f));
 
         SaveImage(_gip.imagePath);
         
